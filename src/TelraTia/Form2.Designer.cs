@@ -1,0 +1,83 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace TelraTia
+{
+    public class Form2 : Form
+    {
+        private DataGridView dataGridView1;
+        private System.ComponentModel.Container components;
+        public Form2()
+        {
+            bool flag = false;
+            try
+            {
+                InitializeComponent();
+                flag = true;
+            }
+            finally
+            {
+                if (!flag)
+                {
+                    base.Dispose(disposing: true);
+                }
+            }
+        }
+        private void DisposeComponents()
+        {
+            components?.Dispose();
+        }
+        private void InitializeComponent()
+        {
+            this.dataGridView1 = new System.Windows.Forms.DataGridView();
+            ((System.ComponentModel.ISupportInitialize)this.dataGridView1).BeginInit();
+            this.SuspendLayout();
+            // 
+            // dataGridView1
+            // 
+            this.dataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+            System.Drawing.Point point = new System.Drawing.Point(12, 12);
+            this.dataGridView1.Location = point;
+            this.dataGridView1.Name = "dataGridView1";
+            this.dataGridView1.RowTemplate.Height = 21;
+            System.Drawing.Size size = new System.Drawing.Size(750, 529);
+            this.dataGridView1.Size = size;
+            this.dataGridView1.TabIndex = 0;
+            // 
+            // Form2
+            // 
+            System.Drawing.SizeF sizeF = new System.Drawing.SizeF(6f, 12f);
+            this.AutoScaleDimensions = sizeF;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            System.Drawing.Size size2 = new System.Drawing.Size(774, 553);
+            base.ClientSize = size2;
+            base.Controls.Add(this.dataGridView1);
+            base.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+            this.Name = "Form2";
+            base.Text = "Form2";
+            base.Load += new System.EventHandler(Form2_Load);
+            ((System.ComponentModel.ISupportInitialize)this.dataGridView1).EndInit();
+            this.ResumeLayout(false);
+        }
+        private void Form2_Load(object sender, EventArgs e)
+        {
+        }
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                try
+                {
+                    DisposeComponents();
+                    return;
+                }
+                finally
+                {
+                    base.Dispose(disposing: true);
+                }
+            }
+            base.Dispose(disposing: false);
+        }
+    }
+}
