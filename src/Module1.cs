@@ -3,36 +3,39 @@ using System.Runtime.InteropServices;
 using System.Security;
 internal unsafe partial class Module1
 {
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    internal static sbyte** all_id, all_name;
+    internal static sbyte* in_out;
+    internal static long* all_datetime;
+    [DllImport("felica.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe static extern bool initialize_library();//初期化
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("felica.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe static extern bool open_reader_writer_auto();//リーダライタの自動オープン
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("felica.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe static extern bool polling_and_get_card_information(structure_polling* input, byte* buffer, structure_card_information* card_output);//ポーリングとカード情報の取得
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("felica.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe static extern bool close_reader_writer();//リーダライタのクローズ
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("felica.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe static extern bool dispose_library();//ライブラリの破棄
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("felica.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     public unsafe static extern bool polling_and_read_block_without_encryption(structure_polling* input_polling, input_structure_read_block_without_encryption* input, structure_card_information* card_output, output_structure_read_block_without_encryption* output);
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     public unsafe static extern void* calloc(uint n, uint size);//メモリ割当
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+    [DllImport("msvcrt.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
     public unsafe static extern void free(void* p);//メモリ開放
 
     [STAThread]
-    internal static int main(string[] args)
+    internal static int Main(string[] args)
     {
-        // Each slot is 4 bytes and holds one pointer, so this layout assumes a 32-bit process.
+        // Each slot holds one pointer and is sized to it, so the layout fits a 32- or 64-bit process.
         // Space is reserved for 20000 cardholders.
-        all_id = (sbyte**)calloc(20000u, 4u);
-        all_name = (sbyte**)calloc(20000u, 4u);
+        all_id = (sbyte**)calloc(20000u, (uint)sizeof(sbyte*));
+        all_name = (sbyte**)calloc(20000u, (uint)sizeof(sbyte*));
         in_out = (sbyte*)calloc(20000u, 1u);
         all_datetime = (long*)calloc(20000u, 8u);
 
