@@ -1,17 +1,13 @@
-using System.Runtime.InteropServices;
-[StructLayout(LayoutKind.Sequential)]
 internal unsafe struct structure_polling
 {
     public byte* system_code;
     public byte time_slot;
 }
-[StructLayout(LayoutKind.Sequential)]
 internal unsafe struct structure_card_information
 {
     public byte* card_idm;
     public byte* card_pmm;
 }
-[StructLayout(LayoutKind.Sequential)]
 internal unsafe struct input_structure_read_block_without_encryption
 {
     public byte* card_idm;
@@ -20,7 +16,6 @@ internal unsafe struct input_structure_read_block_without_encryption
     public byte number_of_blocks;
     public byte* block_list;
 }
-[StructLayout(LayoutKind.Sequential)]
 internal unsafe struct output_structure_read_block_without_encryption
 {
     public byte* status_flag_1;

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 namespace TelraTia
@@ -7,6 +6,7 @@ namespace TelraTia
     public unsafe class Form1 : Form
     {
         private Label label1;
+        private Button button1;
         private Timer timer1;
         private bool card_on;
         private System.ComponentModel.Container components;
@@ -18,15 +18,22 @@ namespace TelraTia
         {
             this.components = new System.ComponentModel.Container();
             this.label1 = new System.Windows.Forms.Label();
+            this.button1 = new System.Windows.Forms.Button();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
             // 
             // label1
             // 
             this.label1.AutoSize = true;
-            System.Drawing.Point point = new System.Drawing.Point(12, 12);
-            this.label1.Location = point;
+            this.label1.Location = new System.Drawing.Point(12, 12);
             this.label1.Name = "label1";
+            // 
+            // button1
+            // 
+            this.button1.Location = new System.Drawing.Point(12, 40);
+            this.button1.Name = "button1";
+            this.button1.Text = "一覧";
+            this.button1.Click += new System.EventHandler(button1_Click);
             // 
             // timer1
             // 
@@ -35,17 +42,15 @@ namespace TelraTia
             // 
             // Form1
             // 
-            System.Drawing.SizeF sizeF = new System.Drawing.SizeF(6f, 12f);
-            this.AutoScaleDimensions = sizeF;
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6f, 12f);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            System.Drawing.Size size = new System.Drawing.Size(360, 75);
-            base.ClientSize = size;
+            base.ClientSize = new System.Drawing.Size(360, 75);
             base.Controls.Add(this.label1);
+            base.Controls.Add(this.button1);
             this.Name = "Form1";
             base.Text = "TelraTia";
             base.Load += new System.EventHandler(Form1_Load);
             this.ResumeLayout(false);
-            this.PerformLayout();
         }
         private void Form1_Load(object sender, EventArgs e)
         {
@@ -110,7 +115,11 @@ namespace TelraTia
             Module1.all_datetime[i] = now.ToBinary();
             label1.Text = new string(Module1.all_name[i]) + (Module1.in_out[i] == 1 ? " 入室 " : " 退室 ") + now;
         }
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        private void button1_Click(object sender, EventArgs e)
+        {
+            new Form2().ShowDialog();
+        }
+        protected override void Dispose(bool disposing)
         {
             if (disposing)
             {

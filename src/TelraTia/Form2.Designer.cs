@@ -60,8 +60,16 @@ namespace TelraTia
             ((System.ComponentModel.ISupportInitialize)this.dataGridView1).EndInit();
             this.ResumeLayout(false);
         }
-        private void Form2_Load(object sender, EventArgs e)
+        private unsafe void Form2_Load(object sender, EventArgs e)
         {
+            dataGridView1.Columns.Add("id", "ID");
+            dataGridView1.Columns.Add("name", "名前");
+            dataGridView1.Columns.Add("in_out", "在室");
+            dataGridView1.Columns.Add("datetime", "日時");
+            for (int i = 0; Module1.all_id[i][0] != 0; i++)
+            {
+                dataGridView1.Rows.Add(new string(Module1.all_id[i]), new string(Module1.all_name[i]), Module1.in_out[i] == 1 ? "入室" : "退室", DateTime.FromBinary(Module1.all_datetime[i]));
+            }
         }
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
