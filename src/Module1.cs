@@ -74,16 +74,16 @@ internal unsafe partial class Module1
     /// </summary>
     internal static int id_cmp(sbyte* id, sbyte* id0)
     {
-        int num = 0;
-        int num2 = 0;
-        while (id[num] != 0)
+        int i = 0;
+        int differs = 0;
+        while (id[i] != 0)
         {
-            if (id0[num] != id[num] && num >= 2)
+            if (id0[i] != id[i] && i >= 2)
             {
-                num2 = 1;
+                differs = 1;
             }
-            num++;
+            i++;
         }
-        return num2;
+        return differs;
     }
 }
