@@ -10,15 +10,15 @@ namespace TelraTia
         private System.ComponentModel.Container components;
         public Form2()
         {
-            bool flag = false;
+            bool initialized = false;
             try
             {
                 InitializeComponent();
-                flag = true;
+                initialized = true;
             }
             finally
             {
-                if (!flag)
+                if (!initialized)
                 {
                     base.Dispose(disposing: true);
                 }
